@@ -22,5 +22,21 @@ t "wrong password is refused" "$(login v alice@example.com wrong)" "Invalid emai
 t "user login lands on their dashboard" "$(login alice alice@example.com alice123)" "Welcome, Alice Smith"
 t "admin login lands on admin dashboard" "$(login admin admin@example.com admin123)" "URL $U/Admin/Dashboard"
 
+found=$(get v "/Event/Index?searchTitle=tECH")
+t "title search ignores case" "$found" "Tech Conference"
+t "title search leaves out others" "$found" "!Music Festival"
+t "location search narrows" "$(get v "/Event/Index?searchLocation=lisbon")" "!Tech Conference"
+t "date filter narrows" "$(get v "/Event/Index?dateFilter=2030-05-20")" "!Music Festival"
+t "details need a login" "$(get v /Event/Details/1)" "URL $U/Login/Login"
+t "details show the description" "$(get alice /Event/Details/1)" "Talks on software"
+reg() { post alice /Event/Register/2 /Event/Register/2 "NumberOfSeats=$1"; }
+t "registering seats" "$(reg 2)" "Successfully registered"
+t "seats drop" "$(get alice /Event/Register/2)" "2 seats available"
+t "a second request adds seats" "$(reg 1)" "updated successfully"
+t "the form shows the seats booked" "$(get alice /Event/Register/2)" "Seats booked: 3"
+t "at most 5 seats a request" "$(reg 6)" "maximum of 5 seats"
+t "never more than are available" "$(reg 2)" "Not enough available seats"
+t "refused requests change nothing" "$(get alice /Event/Register/2)" " 1 seats available"
+
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]
