@@ -1,6 +1,6 @@
 // Stand-in glue for System.Data.SQLite.EF6 1.0.115.5 on System.Data.SQLite 2.0.4 and Debian's libsqlite3,
-// which lack what the matching 1.0.115.5 native interop had: the provider manifest and the SQL functions
-// TruncateTime, CHARINDEX and last_rows_affected. Everything else is handed to the real provider.
+// which lack what the matching 1.0.115.5 native interop had: the provider manifest, the SQL functions
+// TruncateTime, CHARINDEX and last_rows_affected, and foreign keys. Everything else is handed to the real provider.
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -27,8 +27,10 @@ namespace EventManagementSystem.Stubs
             SQLiteConnection.Changed += (sender, e) =>
             {
                 var conn = sender as SQLiteConnection;
-                if (e.EventType == SQLiteConnectionEventType.Opened && conn != null)
-                    conn.BindFunction(new SQLiteFunctionAttribute("last_rows_affected", 0, FunctionType.Scalar), new LastRowsAffected { Connection = conn });
+                if (e.EventType != SQLiteConnectionEventType.Opened || conn == null) return;
+                conn.BindFunction(new SQLiteFunctionAttribute("last_rows_affected", 0, FunctionType.Scalar), new LastRowsAffected { Connection = conn });
+                // 2.0.4 only ever turns foreign keys off, and Debian's libsqlite3 starts with them off
+                using (var cmd = new SQLiteCommand("PRAGMA foreign_keys=ON", conn)) cmd.ExecuteNonQuery();
             };
         }
 

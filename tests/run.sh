@@ -5,8 +5,12 @@ rm -f src/App_Data/EventManagementDB.sqlite
 ./start.sh > /dev/null || exit 1
 trap 'kill $(cat .run/mono.pid .run/nginx.pid); rm -rf "$J"' EXIT
 U=http://127.0.0.1:8080 J=$(mktemp -d) pass=0 fail=0
-# t NAME TEXT PATTERN: TEXT holds PATTERN (or, with a leading !, does not)
-t() { if [[ $3 == !* ]]; then ! grep -q -- "${3#!}" <<<"$2"; else grep -q -- "$3" <<<"$2"; fi && pass=$((pass+1)) || { fail=$((fail+1)); echo "FAIL: $1"; }; }
+# t NAME TEXT PATTERN...: TEXT holds each PATTERN (or, with a leading !, does not)
+t() {
+  local n=$1 x=$2 ok=1; shift 2
+  for p; do if [[ $p == !* ]]; then grep -q -- "${p#!}" <<<"$x" && ok=0; else grep -q -- "$p" <<<"$x" || ok=0; fi; done
+  ((ok)) && pass=$((pass+1)) || { fail=$((fail+1)); echo "FAIL: $n"; }
+}
 get() { curl -sL -b $J/$1 -c $J/$1 -w '\nURL %{url_effective}' "$U$2"; }
 # post JAR FORM_PAGE ACTION FIELDS...: posts the fields with the antiforgery token read from FORM_PAGE
 post() {
@@ -15,18 +19,14 @@ post() {
 }
 login() { post $1 /Login/Login /Login/Login "email=$2" "password=$3"; }
 
-home=$(get v /)
-t "home lists upcoming events" "$home" "Music Festival"
-t "home leaves out past events" "$home" "!Spring Fair"
+t "home lists upcoming events only" "$(get v /)" "Music Festival" "!Spring Fair"
 t "wrong password is refused" "$(login v alice@example.com wrong)" "Invalid email or password"
 t "user login lands on their dashboard" "$(login alice alice@example.com alice123)" "Welcome, Alice Smith"
 t "admin login lands on admin dashboard" "$(login admin admin@example.com admin123)" "URL $U/Admin/Dashboard"
 
-found=$(get v "/Event/Index?searchTitle=tECH")
-t "title search ignores case" "$found" "Tech Conference"
-t "title search leaves out others" "$found" "!Music Festival"
-t "location search narrows" "$(get v "/Event/Index?searchLocation=lisbon")" "!Tech Conference"
-t "date filter narrows" "$(get v "/Event/Index?dateFilter=2030-05-20")" "!Music Festival"
+t "title search ignores case" "$(get v "/Event/Index?searchTitle=tECH")" "Tech Conference" "!Music Festival"
+t "location search narrows" "$(get v "/Event/Index?searchLocation=lisbon")" "Music Festival" "!Tech Conference"
+t "date filter narrows" "$(get v "/Event/Index?dateFilter=2030-05-20")" "Tech Conference" "!Music Festival"
 t "details need a login" "$(get v /Event/Details/1)" "URL $U/Login/Login"
 t "details show the description" "$(get alice /Event/Details/1)" "Talks on software"
 reg() { post alice /Event/Register/2 /Event/Register/2 "NumberOfSeats=$1"; }
@@ -37,6 +37,23 @@ t "the form shows the seats booked" "$(get alice /Event/Register/2)" "Seats book
 t "at most 5 seats a request" "$(reg 6)" "maximum of 5 seats"
 t "never more than are available" "$(reg 2)" "Not enough available seats"
 t "refused requests change nothing" "$(get alice /Event/Register/2)" " 1 seats available"
+
+t "admin dashboard refuses users" "$(get alice /Admin/Dashboard)" "not authorized"
+t "admin dashboard counts" "$(get admin /Admin/Dashboard)" "Users: 2" "<td>Tech Conference</td><td>1</td>"
+printf '\x89PNG\r\n\x1a\n\x00\xff' > $J/e2e.png
+ev() { post admin /Admin/$1 /Admin/$1 "Title=$2" "Description=Paintings" "Date=$3" "Location=Rome" "AvailableSeats=20" "ImageUrl=@$J/e2e.png" "${@:4}"; }
+t "creating an event" "$(ev CreateEvent "Art Show" 2031-03-04T10:00)" "<td>Art Show</td>"
+curl -s "$U/Content/Image/e2e.png" | cmp -s - $J/e2e.png; t "the image is served back" "$?" 0
+t "an empty date is refused" "$(ev CreateEvent "No Date" "")" "The Date field is required"
+t "nothing is created then" "$(get admin /Admin/ManageEvents)" "Art Show" "!No Date"
+t "editing changes the title" "$(ev EditEvent/4 "Art Fair" 2031-03-04T10:00 EventId=4)" "<td>Art Fair</td>" "!Art Show"
+t "event details show the description" "$(get admin /Admin/EventDetails/4)" "Paintings"
+t "registrations list user and event" "$(get admin /Admin/ViewRegisteredEvents)" "Bob Jones</td><td>Music Festival"
+t "deleting a registration" "$(get admin /Admin/DeleteRegistration/2)" "deleted successfully" "!Bob Jones"
+t "deleting an event" "$(post admin /Admin/DeleteEvent/2 /Admin/DeleteEventConfirmed/2)" "deleted successfully" "!Music Festival"
+t "deleting an event removes its registrations" "$(get admin /Admin/ViewRegisteredEvents)" "Alice Smith" "!Music Festival"
+t "deleting a user" "$(post admin /Admin/ManageUsers /Admin/DeleteUser/2)" "deleted successfully" "!Alice Smith"
+t "deleting a user removes their registrations" "$(get admin /Admin/ViewRegisteredEvents)" "<th>User" "!Alice Smith"
 
 echo "$pass passed, $fail failed"
 [ $fail = 0 ]
