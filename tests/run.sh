@@ -1,7 +1,7 @@
 #!/bin/bash
 # End-to-end tests: starts the site on a fresh database, drives it with curl as a browser would, stops what it started.
 cd "$(dirname "$0")/.."
-rm -f src/App_Data/EventManagementDB.sqlite
+rm -f src/App_Data/EventManagementDB.sqlite src/Content/Image/e2e.png
 ./start.sh > /dev/null || exit 1
 trap 'kill $(cat .run/mono.pid .run/nginx.pid); rm -rf "$J"' EXIT
 U=http://127.0.0.1:8080 J=$(mktemp -d) pass=0 fail=0
