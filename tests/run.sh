@@ -1,7 +1,7 @@
 #!/bin/bash
 # End-to-end tests: starts the site on a fresh database, drives it with curl as a browser would, stops what it started.
 cd "$(dirname "$0")/.."
-rm -f src/App_Data/EventManagementDB.sqlite src/Content/Image/e2e.png
+rm -f src/App_Data/EventManagementDB.sqlite
 ./start.sh > /dev/null || exit 1
 trap 'kill $(cat .run/mono.pid .run/nginx.pid); rm -rf "$J"' EXIT
 U=http://127.0.0.1:8080 J=$(mktemp -d) pass=0 fail=0
@@ -35,21 +35,26 @@ t "seats drop" "$(get alice /Event/Register/2)" "2 seats available"
 t "a second request adds seats" "$(reg 1)" "updated successfully"
 t "the form shows the seats booked" "$(get alice /Event/Register/2)" "Seats booked: 3"
 t "at most 5 seats a request" "$(reg 6)" "maximum of 5 seats"
+t "at least 1 seat a request" "$(reg 0)" "from 1 to"
 t "never more than are available" "$(reg 2)" "Not enough available seats"
 t "refused requests change nothing" "$(get alice /Event/Register/2)" " 1 seats available"
 
 t "admin dashboard refuses users" "$(get alice /Admin/Dashboard)" "not authorized"
+t "only an admin deletes users" "$(post alice /Event/Register/1 /Admin/DeleteUser/3)" "not authorized"
 t "admin dashboard counts" "$(get admin /Admin/Dashboard)" "Users: 2" "<td>Tech Conference</td><td>1</td>"
 printf '\x89PNG\r\n\x1a\n\x00\xff' > $J/e2e.png
 ev() { post admin /Admin/$1 /Admin/$1 "Title=$2" "Description=Paintings" "Date=$3" "Location=Rome" "AvailableSeats=20" "ImageUrl=@$J/e2e.png" "${@:4}"; }
 t "creating an event" "$(ev CreateEvent "Art Show" 2031-03-04T10:00)" "<td>Art Show</td>"
-curl -s "$U/Content/Image/e2e.png" | cmp -s - $J/e2e.png; t "the image is served back" "$?" 0
+curl -s "$U$(get admin /Admin/EventDetails/4 | grep -o '/Content/Image/[^"]*')" | cmp -s - $J/e2e.png; t "the image is served back" "$?" 0
+t "only images are uploaded" "$(post admin /Admin/CreateEvent /Admin/CreateEvent Title=S Date=2031-03-04T10:00 AvailableSeats=1 "ImageUrl=@$J/e2e.png;filename=x.aspx")" "Only image files"
 t "an empty date is refused" "$(ev CreateEvent "No Date" "")" "The Date field is required"
 t "nothing is created then" "$(get admin /Admin/ManageEvents)" "Art Show" "!No Date"
 t "editing changes the title" "$(ev EditEvent/4 "Art Fair" 2031-03-04T10:00 EventId=4)" "<td>Art Fair</td>" "!Art Show"
 t "event details show the description" "$(get admin /Admin/EventDetails/4)" "Paintings"
 t "registrations list user and event" "$(get admin /Admin/ViewRegisteredEvents)" "Bob Jones</td><td>Music Festival"
-t "deleting a registration" "$(get admin /Admin/DeleteRegistration/2)" "deleted successfully" "!Bob Jones"
+t "a link deletes no registration" "$(get admin /Admin/DeleteRegistration/2; get admin /Admin/ViewRegisteredEvents)" "Bob Jones"
+t "deleting a registration" "$(post admin /Admin/ViewRegisteredEvents /Admin/DeleteRegistration/2)" "deleted successfully" "!Bob Jones"
+t "deleting a registration frees its seats" "$(get alice /Event/Register/2)" " 2 seats available"
 t "deleting an event" "$(post admin /Admin/DeleteEvent/2 /Admin/DeleteEventConfirmed/2)" "deleted successfully" "!Music Festival"
 t "deleting an event removes its registrations" "$(get admin /Admin/ViewRegisteredEvents)" "Alice Smith" "!Music Festival"
 t "deleting a user" "$(post admin /Admin/ManageUsers /Admin/DeleteUser/2)" "deleted successfully" "!Alice Smith"

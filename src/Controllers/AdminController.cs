@@ -11,6 +11,26 @@ namespace EventManagementSystem.Controllers
     public class AdminController : Controller
     {
         EventManagementDBEntities1 db = new EventManagementDBEntities1();
+        static readonly string[] ImageExtensions = { ".jpg", ".jpeg", ".png", ".gif" };
+
+        // Admin access check for every admin page and action
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["Role"] == null || Session["Role"].ToString() != "Admin")
+            {
+                TempData["ErrorMessage"] = "You are not authorized to access the admin pages.";
+                filterContext.Result = RedirectToAction("Index", "Home");
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
 
         // Admin Dashboard
         public ActionResult Dashboard()
@@ -53,13 +73,17 @@ namespace EventManagementSystem.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult CreateEvent(Event eventModel, HttpPostedFileBase ImageUrl)
         {
+            if (ImageUrl != null && !ImageExtensions.Contains(Path.GetExtension(ImageUrl.FileName).ToLowerInvariant()))
+            {
+                ModelState.AddModelError("ImageUrl", "Only image files can be uploaded.");
+            }
             if (ModelState.IsValid)
             {
                 // Handle image upload
                 if (ImageUrl != null && ImageUrl.ContentLength > 0)
                 {
                     // Save the uploaded image to a specific folder
-                    string filename = Path.GetFileName(ImageUrl.FileName);
+                    string filename = Guid.NewGuid() + Path.GetExtension(ImageUrl.FileName);
                     string path = Path.Combine(Server.MapPath("~/Content/Image/"), filename);
                     ImageUrl.SaveAs(path);
                     eventModel.ImageUrl = "/Content/Image/" + filename;
@@ -94,6 +118,10 @@ namespace EventManagementSystem.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult EditEvent(Event updatedEvent, HttpPostedFileBase ImageUrl)
         {
+            if (ImageUrl != null && !ImageExtensions.Contains(Path.GetExtension(ImageUrl.FileName).ToLowerInvariant()))
+            {
+                ModelState.AddModelError("ImageUrl", "Only image files can be uploaded.");
+            }
             if (ModelState.IsValid)
             {
                 var eventDetails = db.Events.Find(updatedEvent.EventId);
@@ -201,6 +229,12 @@ namespace EventManagementSystem.Controllers
             var user = db.Users.Find(id);
             if (user != null)
             {
+                // Give the user's seats back to their events
+                foreach (var registration in db.Registrations.Where(r => r.UserId == id).ToList())
+                {
+                    registration.Event.AvailableSeats += registration.NumberOfSeats;
+                    db.Registrations.Remove(registration);
+                }
                 db.Users.Remove(user);
                 db.SaveChanges();
                 TempData["UserDeleted"] = "User deleted successfully!";
@@ -218,11 +252,14 @@ namespace EventManagementSystem.Controllers
                 .ToList();
             return View(registrations);
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteRegistration(int id)
         {
             var registration = db.Registrations.Find(id);
             if (registration != null)
             {
+                registration.Event.AvailableSeats += registration.NumberOfSeats;
                 db.Registrations.Remove(registration);
                 db.SaveChanges();
                 TempData["Message"] = "Registration deleted successfully.";

@@ -12,6 +12,15 @@ namespace EventManagementSystem.Controllers
     {
         EventManagementDBEntities1 db = new EventManagementDBEntities1();
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         // Browse Events with Search functionality
         public ActionResult Index(string searchTitle, string searchLocation, DateTime? dateFilter)
         {
@@ -132,10 +141,10 @@ namespace EventManagementSystem.Controllers
                 return HttpNotFound("Event not found.");
             }
 
-            // Check if the number of seats exceeds 5
-            if (model.NumberOfSeats > 5)
+            // Check that the number of seats is from 1 to 5
+            if (model.NumberOfSeats < 1 || model.NumberOfSeats > 5)
             {
-                TempData["Message"] = "You can only book a maximum of 5 seats.";
+                TempData["Message"] = "You can only book from 1 to a maximum of 5 seats.";
                 return RedirectToAction("Register", new { id = id });  // Show error and re-render the form
             }
 
@@ -147,6 +156,11 @@ namespace EventManagementSystem.Controllers
                 // If the user is already registered, update the seats count
                 // Increase the current number of seats by the new request
                 int newTotalSeats = existingRegistration.NumberOfSeats + model.NumberOfSeats;
+                if (newTotalSeats > 5)
+                {
+                    TempData["Message"] = "You can only book a maximum of 5 seats.";
+                    return RedirectToAction("Register", new { id = id });
+                }
                 if (model.NumberOfSeats <= eventDetails.AvailableSeats)
                 {
                     existingRegistration.NumberOfSeats = newTotalSeats;

@@ -8,6 +8,15 @@ namespace EventManagementSystem.Controllers
     public class HomeController : Controller
     {
         Models.EventManagementDBEntities1 db = new Models.EventManagementDBEntities1();
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
         public ActionResult Index()
         {
             var upcomingEvents = db.Events

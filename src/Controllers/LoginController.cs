@@ -8,6 +8,15 @@ namespace EventManagementSystem.Controllers
     {
         EventManagementDBEntities1 db = new EventManagementDBEntities1();
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         public ActionResult Login()
         {
             return View();

@@ -9,6 +9,15 @@ namespace EventManagementSystem.Controllers
     {
         EventManagementDBEntities1 db = new EventManagementDBEntities1();
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         // Current user's dashboard of registrations
         public ActionResult Dashboard()
         {
