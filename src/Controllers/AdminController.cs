@@ -32,16 +32,18 @@ namespace EventManagementSystem.Controllers
             base.Dispose(disposing);
         }
 
+        // Only image files go into the web-served image folder
+        void CheckImage(HttpPostedFileBase file)
+        {
+            if (file != null && !ImageExtensions.Contains(Path.GetExtension(file.FileName).ToLowerInvariant()))
+            {
+                ModelState.AddModelError("ImageUrl", "Only image files can be uploaded.");
+            }
+        }
+
         // Admin Dashboard
         public ActionResult Dashboard()
         {
-            // Admin access check
-            if (Session["Role"] == null || Session["Role"].ToString() != "Admin")
-            {
-                TempData["ErrorMessage"] = "You are not authorized to access the admin dashboard.";
-                return RedirectToAction("Index", "Home");
-            }
-
             var model = new AdminDashboardViewModel
             {
                 TotalUsers = db.Users.Count(u => u.Role == "User"),
@@ -73,10 +75,7 @@ namespace EventManagementSystem.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult CreateEvent(Event eventModel, HttpPostedFileBase ImageUrl)
         {
-            if (ImageUrl != null && !ImageExtensions.Contains(Path.GetExtension(ImageUrl.FileName).ToLowerInvariant()))
-            {
-                ModelState.AddModelError("ImageUrl", "Only image files can be uploaded.");
-            }
+            CheckImage(ImageUrl);
             if (ModelState.IsValid)
             {
                 // Handle image upload
@@ -118,10 +117,7 @@ namespace EventManagementSystem.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult EditEvent(Event updatedEvent, HttpPostedFileBase ImageUrl)
         {
-            if (ImageUrl != null && !ImageExtensions.Contains(Path.GetExtension(ImageUrl.FileName).ToLowerInvariant()))
-            {
-                ModelState.AddModelError("ImageUrl", "Only image files can be uploaded.");
-            }
+            CheckImage(ImageUrl);
             if (ModelState.IsValid)
             {
                 var eventDetails = db.Events.Find(updatedEvent.EventId);
@@ -230,7 +226,7 @@ namespace EventManagementSystem.Controllers
             if (user != null)
             {
                 // Give the user's seats back to their events
-                foreach (var registration in db.Registrations.Where(r => r.UserId == id).ToList())
+                foreach (var registration in db.Registrations.Include("Event").Where(r => r.UserId == id).ToList())
                 {
                     registration.Event.AvailableSeats += registration.NumberOfSeats;
                     db.Registrations.Remove(registration);
