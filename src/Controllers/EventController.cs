@@ -75,7 +75,7 @@ namespace EventManagementSystem.Controllers
             {
                 return RedirectToAction("Login", "Login"); // If no user is logged in, redirect to login
             }
-            int UserId = Convert.ToInt32(Session["UserId"]);
+            int userId = Convert.ToInt32(Session["UserId"]);
 
             // Get the event details
             var eventDetails = db.Events.Find(id);
@@ -85,7 +85,7 @@ namespace EventManagementSystem.Controllers
             }
 
             // Check if the user is already registered for the event
-            var existingRegistration = db.Registrations.FirstOrDefault(r => r.EventId == id && r.UserId == UserId);
+            var existingRegistration = db.Registrations.FirstOrDefault(r => r.EventId == id && r.UserId == userId);
 
             if (existingRegistration != null)
             {
