@@ -137,7 +137,7 @@ namespace EventManagementSystem.Controllers
                 // Handle image upload (if provided)
                 if (ImageUrl != null && ImageUrl.ContentLength > 0)
                 {
-                    var fileName = Guid.NewGuid().ToString() + Path.GetExtension(ImageUrl.FileName);
+                    var fileName = Guid.NewGuid() + Path.GetExtension(ImageUrl.FileName);
                     var path = Server.MapPath("~/Content/Image/");
 
                     if (!Directory.Exists(path))
