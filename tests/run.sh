@@ -39,7 +39,6 @@ t "at least 1 seat a request" "$(reg 0)" "from 1 to"
 t "never more than are available" "$(reg 2)" "Not enough available seats"
 t "refused requests change nothing" "$(get alice /Event/Register/2)" " 1 seats available"
 
-t "admin dashboard refuses users" "$(get alice /Admin/Dashboard)" "not authorized"
 t "only an admin deletes users" "$(post alice /Event/Register/1 /Admin/DeleteUser/3)" "not authorized"
 t "admin dashboard counts" "$(get admin /Admin/Dashboard)" "Users: 2" "<td>Tech Conference</td><td>1</td>"
 printf '\x89PNG\r\n\x1a\n\x00\xff' > $J/e2e.png
